@@ -104,8 +104,7 @@ public class GameScene : MonoBehaviour {
 			Application.LoadLevel("BeginScene2");
 		}
 
-		// After the run ends the HUD is frozen, so endGame can later read the last coin and score
-		// texts.
+		// After the run ends the HUD is frozen, so endGame can later read the last score text.
 		if(this.state == GameScene.AFTER) {
 			return;
 		}
@@ -258,9 +257,8 @@ public class GameScene : MonoBehaviour {
 
         bool isBreaking = false;
 
-		// Coins and score are read back from the HUD text, so endGame's gainedCoin argument does
-		// not affect the amount saved.
-		int gg = System.Convert.ToInt32(GameObject.Find("CoinText").GetComponent<Text>().text);
+		// The coins saved come from the argument; the score is read back from the HUD text.
+		int gg = gainedCoin;
 
 		int score = System.Convert.ToInt32(GameObject.Find("ScoreText").GetComponent<Text>().text);
 		int preHighScore = PlayerPrefs.GetInt("Highest Score");
