@@ -223,14 +223,15 @@ public static class Scenes {
 	static GameObject Button (string name, string label, float x, float y, Action<GameObject> click) {
 		GameObject b = Ui(name, x, y, typeof(Image), typeof(Button));
 		Label("Text", label, 0, 0).transform.SetParent(b.transform, false);
-		clicks[name] = click;
+		if (click != null) {
+			clicks[name] = click;
+		}
 		return b;
 	}
 
 	// A button that acts while it is held down.
 	static void Held (string name, float x, float y, Action down, Action up) {
 		Button(name, name, x, y, null);
-		clicks.Remove(name);
 		downs[name] = g => down();
 		ups[name] = g => up();
 	}

@@ -42,8 +42,8 @@ namespace UnityEngine {
 			}
 		}
 
-		// One frame: Start for the scripts that haven't had it, a fixed step, Update, then what the frame destroyed;
-		// a scene it asked for is loaded and has its first frame.
+		// One frame, as long as one fixed step: Start for the scripts that haven't had it, FixedUpdate and the physics
+		// step, Update, then what the frame destroyed; a scene it asked for is loaded and has its first frame.
 		public static void Frame () {
 			for (List<MonoBehaviour> fresh; (fresh = All<MonoBehaviour>().FindAll(b => !b.started)).Count > 0;) {
 				foreach (MonoBehaviour b in fresh) {
