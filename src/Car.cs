@@ -71,6 +71,7 @@ public class Car : MonoBehaviour
 		{
 				GameScene.instance.setCarInf();
                 startPos = transform.position;
+				m_prevPos = startPos;
 				rigidBody = this.GetComponent<Rigidbody2D> ();
 		}
 
@@ -81,12 +82,17 @@ public class Car : MonoBehaviour
 						// Nitro builds with forward distance; with m_nitrogenAddSpeed 20, 250
 						// units gives 250*20*0.0002 = 1.0, one charge. Moving backward subtracts.
 						GameManager.Instance.GainNitrogenPercent ((transform.position.x - m_prevPos.x) * m_nitrogenAddSpeed * 0.0002f);
-						// m_prevPos starts at zero, so the first frame counts the whole distance
-						// from the origin.
+						// m_prevPos starts at the start position, so the first frame counts only
+						// the distance moved since then.
 						m_prevPos = transform.position;
 
 						CheckGas ();
 						CheckSpeed ();
+
+						// One-frame key presses are read here, once a frame, not in FixedUpdate.
+						if (Input.GetKeyDown (KeyCode.L)) {
+								SpeedUp ();
+						}
 
 						if (m_fire) {
 								m_fire.position = transform.FindChild ("FirePos").position;
@@ -198,8 +204,7 @@ public class Car : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Input is read in FixedUpdate, so GetKeyDown for L can be missed or repeated when physics
-		/// steps and frames differ.
+		/// Held keys are read in FixedUpdate; the one-frame press of L is read in Update.
 		/// </summary>
 		private void Control ()
 		{
@@ -222,10 +227,6 @@ public class Car : MonoBehaviour
 		
 				if (Input.GetKey (KeyCode.P)) {
 						RightRotate ();
-				}
-		
-				if (Input.GetKeyDown (KeyCode.L)) {
-						SpeedUp ();
 				}
 		}
 

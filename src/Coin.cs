@@ -17,10 +17,12 @@ public class Coin : MonoBehaviour {
 		}
 	
 		/// <summary>
-		/// The coin is destroyed and counted on any trigger contact, not only the car.
+		/// The coin is destroyed and counted once, when the car's body touches it.
 		/// </summary>
 		void OnTriggerEnter2D(Collider2D collider)
 		{
+				if (collider.GetComponent<Car>() == null)
+						return;
 				Destroy(gameObject);
 				GameManager.Instance.GainCoin(1);
 		}

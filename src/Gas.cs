@@ -16,10 +16,13 @@ public class Gas : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroy is deferred until the end of the frame, so adding gas afterwards still runs.
+    /// Only the car's body takes the gas, so its other colliders can't add it again before the
+    /// deferred destroy; adding gas after Destroy still runs.
     /// </summary>
     void OnTriggerEnter2D(Collider2D collider)
     {
+        if (collider.GetComponent<Car>() == null)
+            return;
         Destroy(gameObject);
         Car.Instance.GainGas(m_gasAmount);
     }

@@ -38,13 +38,8 @@ public class ShopScene : MonoBehaviour {
 		if(PlayerPrefs.GetString("Car" + n) != "Aready Bought") {
 			Debug.Log("can buy");
 			int same = PlayerPrefs.GetInt("Money");
-			// With less than 100 money the method returns early, leaving the buy controls and info
-			// text unchanged.
-			if(same < 100) {
-				return;
-			}
-
-			GameObject.Find("BuyButton").transform.localPosition = pos;
+			// With less than 100 money the buy button stays hidden; the car's information is still shown.
+			GameObject.Find("BuyButton").transform.localPosition = same < 100 ? far : pos;
 			GameObject.Find("BuyText").transform.localPosition = far;
 
 		} else {

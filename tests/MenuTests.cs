@@ -103,6 +103,9 @@ public class MenuTests {
 		Assert.Equal("10", Play.Line(shown, "CoinText"));
 		Assert.Equal("Aready Bought", PlayerPrefs.GetString("Car2"));
 		Assert.Equal("Bought", Play.Line(shown, "BuyText"));
+		shown = Play.Do("click Car3");
+		Assert.Contains(CarInformation.carInformation[2].m_name, Play.Line(shown, "Information"));
+		Assert.Null(Play.Line(shown, "BuyText"));
 	}
 
 	[Fact]
