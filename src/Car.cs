@@ -77,7 +77,7 @@ public class Car : MonoBehaviour
 
 		void Update ()
 		{
-				if (GameScene.instance.State == 1) {
+				if (GameScene.instance.State == GameScene.DURING) {
 						GameManager.Instance.SetDistance ((int)(transform.position.x - startPos.x));
 						// Nitro builds with forward distance; with m_nitrogenAddSpeed 20, 250
 						// units gives 250*20*0.0002 = 1.0, one charge. Moving backward subtracts.
@@ -150,11 +150,11 @@ public class Car : MonoBehaviour
 		private void CheckGas ()
 		{
 				if (GetGas () <= 0) {
-						if(Mathf.Abs(rigidBody.velocity.x) < 0.2 && GameScene.instance.State == 1){
+						if(Mathf.Abs(rigidBody.velocity.x) < 0.2 && GameScene.instance.State == GameScene.DURING){
 								Debug.Log ("Game over!");
 								GameManager.Instance.m_overInfo = "Out of gas!";
 								Debug.Log (GameManager.Instance.m_overInfo);
-								GameScene.instance.State = 2;
+								GameScene.instance.State = GameScene.AFTER;
 						}
 				}
 		}
@@ -175,17 +175,17 @@ public class Car : MonoBehaviour
 						m_lowSpeedState = true;
 				}
 				// The State check keeps the game-over text and state change to a single firing.
-				if (m_lowSpeedTime >= GameManager.Instance.m_lowSpeedTime && GameScene.instance.State == 1) {
+				if (m_lowSpeedTime >= GameManager.Instance.m_lowSpeedTime && GameScene.instance.State == GameScene.DURING) {
 						Debug.Log ("Game over!");
 						GameManager.Instance.m_overInfo = "Speed too low!";
 						Debug.Log (GameManager.Instance.m_overInfo);
-						GameScene.instance.State = 2;
+						GameScene.instance.State = GameScene.AFTER;
 				}
 		}
 
 		void FixedUpdate ()
 		{
-				if (GameScene.instance.State == 1) {
+				if (GameScene.instance.State == GameScene.DURING) {
 						Control ();
 				}
 		}

@@ -70,7 +70,7 @@ public class GameScene : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		this.state = 0;
+		this.state = GameScene.BEFORE;
 		this.time = 0f;
 		// The countdown starts at 4 and falls to 0; each step spawns numbers[count], so the array
 		// needs at least four entries.

@@ -9,16 +9,14 @@ public class OKButton : MonoBehaviour {
 		GameScene.instance.destroyAwards();
 
 		// Award types: 0 ends the run, 1 ends it with 50 extra coins, 2 revives.
-		switch(
-			GameScene.instance.awardType
-			) {
-		case 0:
+		switch(GameScene.instance.awardType) {
+		case Award.NONE:
 			GameScene.instance.endGame(GameManager.Instance.GetCoin());
 			break;
-		case 1:
+		case Award.COIN:
 			GameScene.instance.endGame(GameManager.Instance.GetCoin() + COINNUM);
 			break;
-		case 2:
+		case Award.REVIVE:
 			GameScene.instance.revive();
 			break;
 		}
