@@ -111,14 +111,14 @@ public class Car : MonoBehaviour
 				float min = 0;
 				float up = 200;
 				float delta = 1;
-				float dest = 0.2F;
+				float precision = 0.2F;
 				Vector2 start;
 				Vector2 dir;
 				Vector3 carPos = transform.position;
 				start = new Vector2 (carPos.x, transform.position.y - 2);
 				dir = new Vector2 (0, -1);
 
-				while (delta > dest) {
+				while (delta > precision) {
 						RaycastHit2D result = Physics2D.Raycast (start, dir, max);
 						if (result) {
 								// A hit on anything not tagged ground returns the last stored
@@ -252,10 +252,10 @@ public class Car : MonoBehaviour
 				}
 				// Tan of the angle gives the slope; for z = 45, (1, 1) normalizes to about (0.707,
 				// 0.707). Near 90 or 270 the tangent grows without bound.
-				Vector2 m_dir = new Vector2 (flag, flag * Mathf.Tan (transform.rotation.eulerAngles.z / 180.0f * 3.1415926f));
-				m_dir = m_dir.normalized;
+				Vector2 dir = new Vector2 (flag, flag * Mathf.Tan (transform.rotation.eulerAngles.z / 180.0f * 3.1415926f));
+				dir = dir.normalized;
 				if (Vector2.Distance (Vector2.zero, m_currentSpeed) < m_maxSpeed)
-						rigidBody.AddForce (m_dir * rigidBody.mass * m_acceleration);
+						rigidBody.AddForce (dir * rigidBody.mass * m_acceleration);
 				// Gas is spent every physics step the key is held, even when the speed cap blocks
 				// the force.
 				GainGas (-m_gasCost);
@@ -279,13 +279,13 @@ public class Car : MonoBehaviour
 				} else {
 						flag = -1;
 				}
-				Vector2 m_dir = new Vector2 (flag, flag * Mathf.Tan (transform.rotation.eulerAngles.z / 180.0f * 3.1415926f));
-				m_dir = m_dir.normalized;
+				Vector2 dir = new Vector2 (flag, flag * Mathf.Tan (transform.rotation.eulerAngles.z / 180.0f * 3.1415926f));
+				dir = dir.normalized;
 		
 				// Reverse force applies only while moving forward, unless the car may back up.
 				if (Vector2.Distance (Vector2.zero, m_currentSpeed) < m_maxSpeed)
 						if (rigidBody.velocity.x > 0 || m_canBack)
-								rigidBody.AddForce (m_dir * -rigidBody.mass * m_acceleration);
+								rigidBody.AddForce (dir * -rigidBody.mass * m_acceleration);
 		}
 	
 		public void Jump ()
@@ -314,11 +314,11 @@ public class Car : MonoBehaviour
 						} else {
 								flag = -1;
 						}
-						Vector2 m_dir = new Vector2 (flag, flag * Mathf.Tan ((transform.rotation.eulerAngles.z + 90) / 180.0f * 3.1415926f));
-						m_dir = m_dir.normalized;
+						Vector2 dir = new Vector2 (flag, flag * Mathf.Tan ((transform.rotation.eulerAngles.z + 90) / 180.0f * 3.1415926f));
+						dir = dir.normalized;
 			
-						m_wheel1.rigidbody2D.AddForce (m_dir * rigidBody.mass * m_rotateForce);
-						m_wheel2.rigidbody2D.AddForce (-m_dir * rigidBody.mass * m_rotateForce);
+						m_wheel1.rigidbody2D.AddForce (dir * rigidBody.mass * m_rotateForce);
+						m_wheel2.rigidbody2D.AddForce (-dir * rigidBody.mass * m_rotateForce);
 				}
 		}
 	
@@ -331,10 +331,10 @@ public class Car : MonoBehaviour
 						} else {
 								flag = -1;
 						}
-						Vector2 m_dir = new Vector2 (flag, flag * Mathf.Tan ((transform.rotation.eulerAngles.z + 90) / 180.0f * 3.1415926f));
-						m_dir = m_dir.normalized;
-						m_wheel1.rigidbody2D.AddForce (-m_dir * rigidBody.mass * m_rotateForce);
-						m_wheel2.rigidbody2D.AddForce (m_dir * rigidBody.mass * m_rotateForce);
+						Vector2 dir = new Vector2 (flag, flag * Mathf.Tan ((transform.rotation.eulerAngles.z + 90) / 180.0f * 3.1415926f));
+						dir = dir.normalized;
+						m_wheel1.rigidbody2D.AddForce (-dir * rigidBody.mass * m_rotateForce);
+						m_wheel2.rigidbody2D.AddForce (dir * rigidBody.mass * m_rotateForce);
 				}
 		}
 	
@@ -358,11 +358,11 @@ public class Car : MonoBehaviour
 				} else {
 						flag = -1;
 				}
-				Vector2 m_dir= new Vector2 (flag, flag * Mathf.Tan (transform.rotation.eulerAngles.z / 180.0f * 3.1415926f));
-				m_dir = m_dir.normalized;
-				rigidBody.velocity = new Vector2 (m_currentSpeed.x + m_dir.x * m_speedUpSpeed, m_currentSpeed.y + m_dir.y * m_speedUpSpeed);
-				m_wheel1.rigidbody2D.velocity = new Vector2 (m_currentSpeed.x + m_dir.x * m_speedUpSpeed, m_currentSpeed.y + m_dir.y * m_speedUpSpeed);
-				m_wheel2.rigidbody2D.velocity = new Vector2 (m_currentSpeed.x + m_dir.x * m_speedUpSpeed, m_currentSpeed.y + m_dir.y * m_speedUpSpeed);
+				Vector2 dir = new Vector2 (flag, flag * Mathf.Tan (transform.rotation.eulerAngles.z / 180.0f * 3.1415926f));
+				dir = dir.normalized;
+				rigidBody.velocity = new Vector2 (m_currentSpeed.x + dir.x * m_speedUpSpeed, m_currentSpeed.y + dir.y * m_speedUpSpeed);
+				m_wheel1.rigidbody2D.velocity = new Vector2 (m_currentSpeed.x + dir.x * m_speedUpSpeed, m_currentSpeed.y + dir.y * m_speedUpSpeed);
+				m_wheel2.rigidbody2D.velocity = new Vector2 (m_currentSpeed.x + dir.x * m_speedUpSpeed, m_currentSpeed.y + dir.y * m_speedUpSpeed);
 				m_speedUpState = true;
 		}
 

@@ -44,14 +44,14 @@ public class CarInformation
 /// <summary>
 /// Parameters map one to one onto the fields, in this order.
 /// </summary>
-public	 CarInformation (int carId, string name, int maxSpeed, int jumpVelocity, int acceleration, int rotateForece, int speedUpSpeed, int nitrogenAddSpeed, int gasCapacity, int gasCost)
+public	 CarInformation (int carId, string name, int maxSpeed, int jumpVelocity, int acceleration, int rotateForce, int speedUpSpeed, int nitrogenAddSpeed, int gasCapacity, int gasCost)
 		{
 				m_carId = carId;
 				m_name = name;
 				m_maxSpeed = maxSpeed;
 				m_jumpVelocity = jumpVelocity;
 				m_acceleration = acceleration;
-				m_rotateForce = rotateForece;
+				m_rotateForce = rotateForce;
 				m_speedUpSpeed = speedUpSpeed;
 				m_nitrogenAddSpeed = nitrogenAddSpeed;
 				m_gasCapacity = gasCapacity;

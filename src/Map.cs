@@ -153,9 +153,9 @@ public class Map : MonoBehaviour
     {
         // Half the time the obstacle floats at the high height, otherwise it sits at the coin
         // height.
-        int coinHeight = UnityEngine.Random.Range(0, 10) % 2;
+        int high = UnityEngine.Random.Range(0, 10) % 2;
         Transform obst = (Transform)Instantiate(GameManager.Instance.m_obstaclePrefab, 
-            new Vector3(x, GetHeight(x) + (coinHeight > 0 ? m_obstacleHighHeight : m_coinHeight), 0),
+            new Vector3(x, GetHeight(x) + (high > 0 ? m_obstacleHighHeight : m_coinHeight), 0),
             Quaternion.identity);
 
         m_obstacleList.Add(obst);

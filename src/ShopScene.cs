@@ -37,9 +37,9 @@ public class ShopScene : MonoBehaviour {
 		// The "Aready Bought" spelling must match exactly what buy() stores.
 		if(PlayerPrefs.GetString("Car" + n) != "Aready Bought") {
 			Debug.Log("can buy");
-			int same = PlayerPrefs.GetInt("Money");
+			int money = PlayerPrefs.GetInt("Money");
 			// With less than 100 money the buy button stays hidden; the car's information is still shown.
-			GameObject.Find("BuyButton").transform.localPosition = same < 100 ? far : pos;
+			GameObject.Find("BuyButton").transform.localPosition = money < 100 ? far : pos;
 			GameObject.Find("BuyText").transform.localPosition = far;
 
 		} else {
@@ -64,17 +64,17 @@ public class ShopScene : MonoBehaviour {
 	}
 
 	public void buy() {
-		int same = PlayerPrefs.GetInt("Money");
+		int money = PlayerPrefs.GetInt("Money");
 		
 		string costString = GameObject.Find("Car" + current).GetComponentInChildren<Text>().text;
 		// The label's first character is skipped before parsing; the rest must be an integer.
 		int cost = System.Convert.ToInt32(costString.Substring(1));
 
-		if(cost <= same) {
-			same -= cost;
+		if(cost <= money) {
+			money -= cost;
 			//write money
 			PlayerPrefs.SetString("Car" + current, "Aready Bought");
-			PlayerPrefs.SetInt("Money", same);
+			PlayerPrefs.SetInt("Money", money);
 			
 			GameObject.Find("BuyButton").transform.localPosition = far;
 			GameObject.Find("BuyText").transform.localPosition = pos;
