@@ -114,8 +114,7 @@ public class Car : MonoBehaviour
 				float precision = 0.2F;
 				Vector2 start;
 				Vector2 dir;
-				Vector3 carPos = transform.position;
-				start = new Vector2 (carPos.x, transform.position.y - 2);
+				start = new Vector2 (transform.position.x, transform.position.y - 2);
 				dir = new Vector2 (0, -1);
 
 				while (delta > precision) {

@@ -258,8 +258,6 @@ public class GameScene : MonoBehaviour {
         bool isBreaking = false;
 
 		// The coins saved come from the argument; the score is read back from the HUD text.
-		int gg = gainedCoin;
-
 		int score = System.Convert.ToInt32(GameObject.Find("ScoreText").GetComponent<Text>().text);
 		int preHighScore = PlayerPrefs.GetInt("Highest Score");
 		if(score > preHighScore) {
@@ -289,12 +287,12 @@ public class GameScene : MonoBehaviour {
 
 			breaking.transform.localPosition = new Vector3(20f, -200f, 0);
 			
-			gg += 50;
-			GameObject.Find("CoinText").GetComponent<Text>().text = string.Empty + gg;
+			gainedCoin += 50;
+			GameObject.Find("CoinText").GetComponent<Text>().text = string.Empty + gainedCoin;
 		}
 		
 		// Coins are added to the saved Money total.
-		PlayerPrefs.SetInt("Money", gg + PlayerPrefs.GetInt("Money"));
+		PlayerPrefs.SetInt("Money", gainedCoin + PlayerPrefs.GetInt("Money"));
 	}
 
 	public void revive() {
