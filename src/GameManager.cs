@@ -65,8 +65,7 @@ public class GameManager : MonoBehaviour
 				Camera.main.orthographicSize = m_cameraSize;
 				m_carId = GameScene.instance.getCarId ();
 				Debug.Log (m_carId);
-				// m_carTable is indexed by the car id directly, so slot 0 is unused if ids start
-				// at 1.
+				// getCarId gives a 0-based id, so m_carTable holds car 1 in slot 0.
 				m_carPrefab = m_carTable [m_carId];
 				Instantiate (m_carPrefab, new Vector3 (Camera.main.transform.position.x, Camera.main.transform.position.y + 1, 0), Quaternion.identity);
 				m_curMapId = 0;
